@@ -12,14 +12,14 @@ public class GameController_Old : MonoBehaviour {
     public Vector2 rotationSpeedRange;
     public float levelHeight = 100.0f;
     private float yProgress;
-    private BlastPlayer player;
+    private PlayerController player;
 
     public Transform lava;
     public float lavaSpeed;
 
     // Use this for initialization
     void Start () {
-        player = FindObjectOfType<BlastPlayer>();
+        player = FindObjectOfType<PlayerController>();
         GenerateStartingRotators(5);
     }
 	
