@@ -609,6 +609,7 @@ public class MainInterface : MonoBehaviour
     public void ShowAd()
     {
 #if UNITY_ADS
+        rewardType = null; // an ad between runs rewards nothing
         if (Monetization.IsReady("video")) {
             ShowAdPlacementContent ad = null;
             ad = Monetization.GetPlacementContent ("video") as ShowAdPlacementContent;
