@@ -28,6 +28,15 @@ public static class Program {
     public static void Execute(string line) {
         var words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
         if (words.Length == 0) return;
+        try {
+            Command(words);
+        } catch (Exception e) when (e is FormatException || e is ArgumentException || e is IndexOutOfRangeException) {
+            EngineHost.Out.WriteLine("commands: wait SECONDS, tap, swipe DX DY, key NAME, click OBJECTNAME, look");
+        }
+        PrintTexts();
+    }
+
+    static void Command(string[] words) {
         float Number(int i) => float.Parse(words[i], CultureInfo.InvariantCulture);
         switch (words[0]) {
             case "wait": EngineHost.Run(Number(1)); break;
@@ -39,9 +48,8 @@ public static class Program {
                 break;
             case "click": Click(words[1]); break;
             case "look": Look(); break;
-            default: EngineHost.Out.WriteLine("commands: wait SECONDS, tap, swipe DX DY, key NAME, click OBJECTNAME, look"); break;
+            default: throw new ArgumentException(words[0]);
         }
-        PrintTexts();
     }
 
     // Presses at the pointer, moves to the end point over a few frames and lets go.

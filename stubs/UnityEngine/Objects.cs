@@ -108,14 +108,12 @@ namespace UnityEngine {
 
     public class MonoBehaviour : Behaviour {
         public void Invoke(string methodName, float time) => EngineHost.invokes.Add((this, methodName, Time.time + time));
-        public void CancelInvoke() => EngineHost.invokes.RemoveAll(i => i.owner == this);
         public Coroutine StartCoroutine(IEnumerator routine) {
             var c = new Coroutine { routine = routine, owner = this };
             if (EngineHost.Resume(c)) EngineHost.coroutines.Add(c);
             return c;
         }
         public void StopCoroutine(Coroutine routine) => EngineHost.coroutines.Remove(routine);
-        public void StopAllCoroutines() => EngineHost.coroutines.RemoveAll(c => c.owner == this);
     }
 
     public class Transform : Component {
@@ -127,7 +125,6 @@ namespace UnityEngine {
         public Vector3 localPosition { get => localPos; set => localPos = value; }
         public Quaternion localRotation { get => localRot; set => localRot = value; }
         public Vector3 localScale { get => localScl; set => localScl = value; }
-        public Vector3 localEulerAngles { get => localRot.eulerAngles; set => localRot = Quaternion.Euler(value); }
         public Transform parent { get => parentTransform; set => SetParent(value); }
         public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];

@@ -23,7 +23,7 @@ namespace UnityEngine {
         }
     }
 
-    public enum KeyCode { None, Space, Escape, Return, Q }
+    public enum KeyCode { None, Space, Escape, Q }
 
     public static class Input {
         static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
@@ -42,7 +42,6 @@ namespace UnityEngine {
 
     public static class Debug {
         public static void Log(object message) => EngineHost.Out.WriteLine(message);
-        public static void LogWarning(object message) => EngineHost.Out.WriteLine(message);
         public static void LogError(object message) => EngineHost.Out.WriteLine("Error: " + message);
     }
 
@@ -62,17 +61,13 @@ namespace UnityEngine {
         static string Get(string key) => Read().TryGetValue(key, out var v) ? v : null;
         static void Set(string key, string value) {
             var all = Read();
-            if (value == null) all.Remove(key); else all[key] = value.Replace('\n', ' ');
+            all[key] = value.Replace('\n', ' ');
             File.WriteAllLines(FilePath, all.Select(p => p.Key + "\t" + p.Value));
         }
         public static int GetInt(string key, int defaultValue = 0) => int.TryParse(Get(key), out var v) ? v : defaultValue;
-        public static float GetFloat(string key, float defaultValue = 0) => float.TryParse(Get(key), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var v) ? v : defaultValue;
         public static string GetString(string key, string defaultValue = "") => Get(key) ?? defaultValue;
         public static void SetInt(string key, int value) => Set(key, value.ToString());
-        public static void SetFloat(string key, float value) => Set(key, value.ToString(System.Globalization.CultureInfo.InvariantCulture));
         public static void SetString(string key, string value) => Set(key, value ?? "");
-        public static bool HasKey(string key) => Get(key) != null;
-        public static void DeleteKey(string key) => Set(key, null);
         public static void Save() { }
     }
 }
