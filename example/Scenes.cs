@@ -60,7 +60,7 @@ public static class Scenes {
 
     static Transform Particles(string name) => Prefab(Add<ParticleSystem>(Make(name)).gameObject);
 
-    static PlayerController Player(string name, BlastRotator2D surface, SFXManager sfx) {
+    static PlayerController Player(string name, BlastRotator2D surface) {
         var go = Sprite(name, null, 0, 1.25f);
         Add<CircleCollider2D>(go, c => c.radius = 0.25f);
         Add<Rigidbody2D>(go, rb => rb.gravityScale = 0);
@@ -121,7 +121,7 @@ public static class Scenes {
             if (field.FieldType == typeof(string)) field.SetValue(gpg, field.Name);
 
         var start = Circle("StartCircle", 0, 0).GetComponent<BlastRotator2D>();
-        var player = Player("Player", start, sfx);
+        var player = Player("Player", start);
         var lava = Sprite("Lava", null, 0, -4);
         Add<BoxCollider2D>(Make("LeftWall", null, -4.5f, 0, "Wall"), b => b.size = new Vector2(1, 100000));
         Add<BoxCollider2D>(Make("RightWall", null, 4.5f, 0, "Wall"), b => b.size = new Vector2(1, 100000));
@@ -147,7 +147,7 @@ public static class Scenes {
             g.enemyPrefab = BladePrefab("Blade", 1.5f);
             g.enemyStationaryPrefab = BladePrefab("CircleBlade", 0.8f);
             g.coinPrefab = Prefab(diamond);
-            g.playerPrefab = Prefab(Player("Player", null, sfx).gameObject);
+            g.playerPrefab = Prefab(Player("Player", null).gameObject);
             g.horizontalRange = new Vector2(-2, 2);
             g.verticalRange = new Vector2(3.5f, 5);
             g.rotationSpeedRange = new Vector2(0, 0);
