@@ -11,9 +11,11 @@ namespace DG.Tweening {
         public static bool defaultTimeScaleIndependent;
         static readonly List<Tweener> tweens = new List<Tweener>();
 
-        internal static Tweener Add(Tweener t) {
-            EngineHost.FrameEnded -= Update;
+        static DOTween() {
             EngineHost.FrameEnded += Update;
+        }
+
+        internal static Tweener Add(Tweener t) {
             tweens.Add(t);
             return t;
         }
