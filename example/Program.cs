@@ -52,14 +52,18 @@ public static class Program {
         }
     }
 
-    // Presses at the pointer, moves to the end point over a few frames and lets go.
+    // Presses at the pointer, moves to the end point over a few frames and lets go. While HideImage, the
+    // cover over the whole screen, takes raycasts, the press is on the UI, as the engine sees it.
     static void Press(Vector3 end) {
+        var cover = GameObject.Find("HideImage")?.GetComponent<Image>();
+        EngineHost.PointerOnUI = cover && cover.enabled && cover.raycastTarget;
         for (int i = 0; i <= 3; i++) {
             Input.SetMouse(true, Vector3.Lerp(pointer, end, i / 3f));
             EngineHost.Step();
         }
         Input.SetMouse(false, end);
         EngineHost.Step();
+        EngineHost.PointerOnUI = false;
     }
 
     static bool Shown(Transform t) => t.gameObject.activeInHierarchy && t.lossyScale.x != 0 && t.lossyScale.y != 0;

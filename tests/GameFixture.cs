@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using GooglePlayGames;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 using Object = UnityEngine.Object;
 
@@ -45,12 +46,14 @@ public abstract class GameFixture : IDisposable {
     protected static PlayerController P => Object.FindObjectOfType<PlayerController>();
     protected static BlastRotator2D Next => Object.FindObjectsOfType<BlastRotator2D>()
         .Where(r => r.transform.position.y > P.surface.transform.position.y + 1).OrderBy(r => r.transform.position.y).First();
+    // The cover under every menu takes taps until it has faded out.
+    protected static bool Covered => GameObject.Find("HideImage").GetComponent<Image>().raycastTarget;
 
     // Waits for the moment a tap lands on t (the next circle up by default), taps, and runs to the landing
     // (or death), calling inFlight before each frame of the flight.
     protected string Land(BlastRotator2D t = null, Action inFlight = null) {
         t = t ?? Next;
-        Until(() => WouldLand(t));
+        Until(() => WouldLand(t) && !Covered);
         return Run("tap") + Until(() => {
             if (!P || P.surface) return true;
             inFlight?.Invoke();
@@ -60,7 +63,7 @@ public abstract class GameFixture : IDisposable {
 
     // Taps while facing sideways: into a wall, down into the lava; runs until the end menu has typed in.
     protected string Die() {
-        Until(() => Mathf.Abs(P.transform.up.x) > .95f);
+        Until(() => Mathf.Abs(P.transform.up.x) > .95f && !Covered);
         return Run("tap") + Until(() => !P) + Run("wait 1");
     }
 

@@ -55,7 +55,7 @@ public class JobTests : GameFixture {
 
     [Fact]
     public void Job05_SwipeOnACircleIsATapThenOneAirBlastThenEmpty() {
-        Has(Run("start game", "click StartButton", "swipe 0 100"), "sound: blast");
+        Has(Run("start game", "click StartButton", "wait 0.5", "swipe 0 100"), "sound: blast");
         Assert.Null(P.surface);
         Has(Run("swipe 100 0"), "sound: airBlast", "sound: fallWarning");
         Assert.Equal(new Vector2(10, 0), P.GetComponent<Rigidbody2D>().velocity);
@@ -160,8 +160,12 @@ public class JobTests : GameFixture {
         Assert.Equal(0, Time.timeScale);
         Has(Run("click PauseMuteButton"), "PauseMuteButton: Unmute");
         Assert.True(GC.sfxManager.isMuted());
-        Has(Run("click PauseMuteButton", "click ResumeButton"), "PauseMuteButton: Mute", "sound: click");
+        var o = Run("click PauseMuteButton", "tap", "click ResumeButton", "wait 0.5");
+        Has(o, "PauseMuteButton: Mute", "sound: click");
+        Assert.DoesNotContain("sound: blast", o);
         Assert.Equal(1, Time.timeScale);
+        Assert.True(P.surface);
+        Has(Run("tap"), "sound: blast");
         var old = GC;
         Has(Run("click PauseButton", "wait 0.5", "click MenuButton", "wait 1"), "Player Died: GaveUp", "StartButton: Start");
         Assert.NotSame(old, GC);
