@@ -22,6 +22,9 @@ public class Player : MonoBehaviour {
                 connected = false;
             } else {
                 joint.connectedBody = connection;
+                joint.xMotion = ConfigurableJointMotion.Locked;
+                joint.yMotion = ConfigurableJointMotion.Locked;
+                joint.zMotion = ConfigurableJointMotion.Locked;
                 connected = true;
             }
         }

@@ -80,6 +80,7 @@ public class PlayerController : MonoBehaviour {
       //fail if bad part of half bad was hit
       if (surface.halfBad && coll.collider.transform.InverseTransformPoint(coll.contacts[0].point).y < 0f) {
         PlayerDied("halfbad");
+        return;
       }
 
       //player only gets score if on off;

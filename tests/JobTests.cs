@@ -272,5 +272,8 @@ public class JobTests : GameFixture {
         Assert.True(player.transform.position.y < 2);
         Run("key Space");
         Assert.Equal(player.connection, player.joint.connectedBody);
+        float y = player.transform.position.y;
+        Run("wait 0.1");
+        Assert.Equal(y, player.transform.position.y);
     }
 }

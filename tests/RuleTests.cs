@@ -39,7 +39,9 @@ public class RuleTests : GameFixture {
         Assert.DoesNotContain("Player Died", Land(half, () => Face(half, -90)));
         Assert.Equal(half, P.surface);
         var lower = Swap(GC.rotatorPrefabHalf);
+        int score = GC.GetScore();
         Has(Land(lower, () => Face(lower, 90)), "Player Died: halfbad");
+        Assert.Equal(score, GC.GetScore());
     }
 
     [Fact]
