@@ -119,7 +119,7 @@ public class GameController_Old : MonoBehaviour {
 
     private void SpawnCoinsAroundRotator(Vector2 center, float radius, int numCoins) {
         for (int i = 0; i < numCoins; i++) {
-            float angleInRadians = 2 * Mathf.PI / (float) numCoins * (float) i;
+            float angleInRadians = 2 * Mathf.PI / numCoins * i;
             float x = radius * Mathf.Sin(angleInRadians);
             float y = radius * Mathf.Cos(angleInRadians);
             Vector3 pos = new Vector3(center.x + x, center.y + y, 0);

@@ -83,8 +83,7 @@ public class GooglePlayGamesManager : MonoBehaviour
 
     public bool IsLoggedIn()
     {
-        if (Social.Active.localUser.authenticated) return true;
-        else return false;
+        return Social.Active.localUser.authenticated;
     }
 
     public void PostScore(string leaderboard, int score)

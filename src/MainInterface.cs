@@ -276,11 +276,11 @@ public class MainInterface : MonoBehaviour
     {
         gameController.sfxManager.PlayClickSound();
         menuState = MenuState.GAMEPLAY;
-        PlayerController p = gameController.GetPlayer();
-        if(p != null)
+        PlayerController player = gameController.GetPlayer();
+        if(player != null)
         {
 
-            p.PlayerDied("GaveUp");
+            player.PlayerDied("GaveUp");
             gameController.Unpause(true); 
             gameController.Restart();
             HidePauseMenu();
@@ -369,14 +369,13 @@ public class MainInterface : MonoBehaviour
                     gameController.gpgManager.PostAchievement (gameController.gpgManager.ach_heroesAll);
                 }
                 gameController.gpgManager.IncrementEvent (gameController.gpgManager.event_sink, (uint)cost);
-                string analyticsString = "boughtPalette";
                 
                 Dictionary<string, object> analyticsParams = new Dictionary<string, object>();
                 
                 analyticsParams.Add("name", gameController.palette.palletes[shownPlayer].name);
                 analyticsParams.Add("cost", cost);
                 
-                Analytics.CustomEvent(analyticsString, analyticsParams);
+                Analytics.CustomEvent("boughtPalette", analyticsParams);
             }
         }
     }
@@ -483,10 +482,10 @@ public class MainInterface : MonoBehaviour
         else
             continueButton.GetComponent<Button>().interactable = true;
 
-        string txt = "SCORE: "+gameController.GetScore();
-        string txt2 = "BEST SCORE: "+gameController.GetBestScore();
+        string scoreLine = "SCORE: "+gameController.GetScore();
+        string bestScoreLine = "BEST SCORE: "+gameController.GetBestScore();
 
-        string txt3 = "DIAMONDS EARNED: "+gameController.GetCoinsThisRun();
+        string diamondsLine = "DIAMONDS EARNED: "+gameController.GetCoinsThisRun();
 
         continueAdButton.gameObject.SetActive(showContinue);
         continueAdButton.GetComponent<Button>().interactable = Monetization.IsReady("rewardedVideo");
@@ -518,9 +517,9 @@ public class MainInterface : MonoBehaviour
         endBestScoreText.text = "";
         diamondsEarnedText.text = "";
 
-        endScoreText.DOText(txt, tweenInTime);
-        endBestScoreText.DOText(txt2, tweenInTime).SetDelay(tweenDelayInterval);
-        diamondsEarnedText.DOText(txt3, tweenInTime).SetDelay(tweenDelayInterval*2);
+        endScoreText.DOText(scoreLine, tweenInTime);
+        endBestScoreText.DOText(bestScoreLine, tweenInTime).SetDelay(tweenDelayInterval);
+        diamondsEarnedText.DOText(diamondsLine, tweenInTime).SetDelay(tweenDelayInterval*2);
         gameController.sfxManager.PlayTweenInSound();
         gameController.sfxManager.PlayTweenInSound(tweenDelayInterval);
         gameController.sfxManager.PlayTweenInSound(tweenDelayInterval*2);
@@ -539,10 +538,9 @@ public class MainInterface : MonoBehaviour
             if(gameController.CheckIfShouldShowRateButton())
             {
                 rateButton.DOScale(1, tweenInTime).SetEase(Ease.OutElastic, tweenOutTime).SetDelay(tweenDelayInterval*3);
-                string analyticsString = "showRateButton";
                 Dictionary<string, object> analyticsParams = new Dictionary<string, object>();
                 analyticsParams.Add("clicked", false);
-                Analytics.CustomEvent(analyticsString, analyticsParams);
+                Analytics.CustomEvent("showRateButton", analyticsParams);
             }
             if (gameController.GetCoinsThisRun() >= 10 && gameController.GetContinuedWithCoins() && Monetization.IsReady("rewardedVideo")) {
                 doubleDiamondsButton.DOScale(1, tweenInTime).SetEase(Ease.OutElastic, tweenOutTime).SetDelay(tweenDelayInterval*2);
@@ -595,8 +593,7 @@ public class MainInterface : MonoBehaviour
 #if UNITY_ADS
 		rewardType = _rewardType; 
         if (Monetization.IsReady("rewardedVideo")) {
-            ShowAdPlacementContent ad = null;
-            ad = Monetization.GetPlacementContent ("rewardedVideo") as ShowAdPlacementContent;
+            ShowAdPlacementContent ad = Monetization.GetPlacementContent ("rewardedVideo") as ShowAdPlacementContent;
 
             if (ad != null) {
                 lastAdShownAt = Time.timeSinceLevelLoad + 120f;
@@ -611,8 +608,7 @@ public class MainInterface : MonoBehaviour
 #if UNITY_ADS
         rewardType = null; // an ad between runs rewards nothing
         if (Monetization.IsReady("video")) {
-            ShowAdPlacementContent ad = null;
-            ad = Monetization.GetPlacementContent ("video") as ShowAdPlacementContent;
+            ShowAdPlacementContent ad = Monetization.GetPlacementContent ("video") as ShowAdPlacementContent;
 
             if (ad != null) {
                 lastAdShownAt = Time.timeSinceLevelLoad + 30f;
@@ -628,14 +624,12 @@ public class MainInterface : MonoBehaviour
         {
             case ShowResult.Finished:
                 Debug.Log("The ad was successfully shown.");
-
-                string analyticsString = "finishedAd";
                                 
                 Dictionary<string, object> analyticsParams = new Dictionary<string, object>();
                 
                 analyticsParams.Add("reward", rewardType);
                 
-                Analytics.CustomEvent(analyticsString, analyticsParams);
+                Analytics.CustomEvent("finishedAd", analyticsParams);
 
                 if(rewardType == "continue") {
                     menuState = MenuState.GAMEPLAY;
@@ -675,7 +669,7 @@ IEnumerator WaitForAdReady()
     {
         if(pal == null)
             pal = gameController.palette.curPallete;
-        Image[] imageArray = (Image[])FindObjectsOfType(typeof(Image));
+        Image[] imageArray = FindObjectsOfType<Image>();
         foreach(Image img in imageArray)
         {
             img.color = pal.mainColor;
@@ -686,7 +680,7 @@ IEnumerator WaitForAdReady()
             else if(img.name == "ContinueTimer")
                 img.color = pal.hazardColor;
         }
-        Text[] textArray = (Text[])FindObjectsOfType(typeof(Text));
+        Text[] textArray = FindObjectsOfType<Text>();
         foreach(Text txt in textArray)
         {
             txt.color = pal.highlightColor;
@@ -702,15 +696,15 @@ IEnumerator WaitForAdReady()
         menuState = MenuState.SHOP_MENU;
         shopMenu.gameObject.SetActive(true);
         shownPlayer = gameController.palette.NameToInt(gameController.palette.curPallete.name);
-        string txt = (shownPlayer+1)+"/"+gameController.palette.palletes.Length;
-        string txt2 = gameController.palette.GetHowManyPalettesUnlocked()+"/"+gameController.palette.palletes.Length + " unlocked";
+        string positionLine = (shownPlayer+1)+"/"+gameController.palette.palletes.Length;
+        string unlockedLine = gameController.palette.GetHowManyPalettesUnlocked()+"/"+gameController.palette.palletes.Length + " unlocked";
         SwitchPalette();
         shopImage.color = Color.white; //Needs to be set after pallete switch.
         SwitchShopPlayer();
         shopText.text = "";
-        shopText.DOText(txt, tweenInTime).SetDelay(tweenDelayInterval);
+        shopText.DOText(positionLine, tweenInTime).SetDelay(tweenDelayInterval);
         shopUnlockedText.text = "";
-        shopUnlockedText.DOText(txt2, tweenInTime).SetDelay(tweenDelayInterval);
+        shopUnlockedText.DOText(unlockedLine, tweenInTime).SetDelay(tweenDelayInterval);
         shopFrame.transform.localScale = Vector3.zero;
         prevButton.localScale = Vector3.zero;
         nextButton.localScale = Vector3.zero;
@@ -949,10 +943,9 @@ IEnumerator WaitForAdReady()
         gameController.sfxManager.PlayClickSound();
         PlayerPrefs.SetInt("HasRated", 1);
         PlayerPrefs.Save();
-        string analyticsString = "showRateButton";
         Dictionary<string, object> analyticsParams = new Dictionary<string, object>();
         analyticsParams.Add("clicked", true);
-        Analytics.CustomEvent(analyticsString, analyticsParams);
+        Analytics.CustomEvent("showRateButton", analyticsParams);
         Application.OpenURL("market://details?id=com.QuameLix.blastabout");
     }
 

@@ -149,17 +149,17 @@ public class PlayerController : MonoBehaviour {
     BlastRotator2D[] allBlastRotators = GameObject.FindObjectsOfType<BlastRotator2D>();
     BlastRotator2D closest = null;
     float distance = Mathf.Infinity;
-    foreach (BlastRotator2D rotat in allBlastRotators) {
-      float curDist = Vector3.Distance(transform.position, rotat.transform.position);
+    foreach (BlastRotator2D rotator in allBlastRotators) {
+      float curDist = Vector3.Distance(transform.position, rotator.transform.position);
       if (curDist < distance) {
         distance = curDist;
-        closest = rotat;
+        closest = rotator;
       }
     }
     // Zeroing velocity first makes the impulse alone set the direction. The blast uses 0.75 of
     // blastPower.
     rb.velocity = Vector3.zero;
-    rb.AddForce( ((Vector2)(closest.transform.position - transform.position).normalized) * blastPower * 0.75f, ForceMode2D.Impulse);
+    rb.AddForce( (closest.transform.position - transform.position).normalized * blastPower * 0.75f, ForceMode2D.Impulse);
   }
 
   public void OnFingerSwipe(LeanFinger finger) {
@@ -174,7 +174,7 @@ public class PlayerController : MonoBehaviour {
       hasBlast = false;
       trailParticles.Stop();
       rb.velocity = Vector3.zero;
-      rb.AddForce( (Vector2)finger.ScaledSwipeDelta.normalized * blastPower, ForceMode2D.Impulse );
+      rb.AddForce( finger.ScaledSwipeDelta.normalized * blastPower, ForceMode2D.Impulse );
       gameController.sfxManager.PlayRandomSFX(gameController.sfxManager.airBlastSFX, 1f);
       gameController.sfxManager.PlayFallWarningSound();
       GameObject.Destroy(Instantiate(airBlastPrefab, transform.position, Quaternion.identity).gameObject, 2f);
